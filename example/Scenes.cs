@@ -177,6 +177,7 @@ public static class Scenes
 		MainCamera(null, Vector3.zero);
 		Make("FinalText", null, new Vector3(0, 3, 10)).AddComponent<FinalScript>();
 		GameObject endMenu = Group("EndMenu", null, "EndMenu", false);
+		endMenu.transform.position = new Vector3(0, 0, 10);
 		endMenu.AddComponent<MenuGroupScript>();
 		MenuScript menu = endMenu.AddComponent<MenuScript>();
 		menu.MainGroup = endMenu;
@@ -240,7 +241,9 @@ public static class Scenes
 	{
 		GameObject group = Make(name, parent, Vector3.zero);
 		Animate(group, true, Clip(clip, 1));
-		group.SetActiveRecursively(active);
+		if (!active) {
+			group.SetActiveRecursively(false);
+		}
 		return group;
 	}
 

@@ -190,17 +190,21 @@ namespace UnityEngine
 		/// <summary>Sets this object and all its children active or inactive.</summary>
 		public void SetActiveRecursively(bool state)
 		{
+			SetActive(state);
+			Host.AwakeTree(this);
+		}
+
+		/// <summary>Deactivating stops the coroutines.</summary>
+		void SetActive(bool state)
+		{
 			activeSelf = state;
 			if (!state) {
 				foreach (MonoBehaviour mb in components.OfType<MonoBehaviour>()) {
 					mb.routines.Clear();
 				}
 			}
-			foreach (Transform child in transform.children.ToList()) {
-				child.gameObject.SetActiveRecursively(state);
-			}
-			if (state && Host.inFrame) {
-				Host.AwakeTree(this);
+			foreach (Transform child in transform.children) {
+				child.gameObject.SetActive(state);
 			}
 		}
 
