@@ -76,6 +76,14 @@ public class GameTests
 		Host.Frame();
 	}
 
+	/// <summary>Solid ground just under the player's feet.</summary>
+	static void Floor()
+	{
+		GameObject floor = new GameObject("Floor");
+		floor.AddComponent<BoxCollider>().size = new Vector3(100, 1, 100);
+		floor.transform.position = Player.transform.position - new Vector3(0, 1.55f, 0);
+	}
+
 	static bool Drawn(Texture texture) { return Host.Drawn.Any(d => d.texture == texture); }
 
 	[Fact]
@@ -285,9 +293,7 @@ public class GameTests
 		Assert.Equal(20, Player.rigidbody.velocity.z, 2);
 		Hold("Jump", 0.1f);
 		Assert.Equal(0, Player.rigidbody.velocity.y);
-		GameObject floor = new GameObject("Floor");
-		floor.AddComponent<BoxCollider>().size = new Vector3(100, 1, 100);
-		floor.transform.position = Player.transform.position - new Vector3(0, 1.55f, 0);
+		Floor();
 		Hold("Jump", 0.04f);
 		Assert.Equal(8, Player.rigidbody.velocity.y, 2);
 		InputManager.Instance.SetButton("Down", KeyCode.DownArrow);
@@ -459,6 +465,13 @@ public class GameTests
 		Host.Run(0.06f);
 		Assert.Equal(15, Player.rigidbody.velocity.y, 2);
 		Assert.True(Player.GetComponent<CharacterMotorPhysicsScript>()._lockWhileJumper);
+		Player.transform.position = new Vector3(50, 1, 50);
+		Host.Frame();
+		Assert.True(Player.GetComponent<CharacterMotorPhysicsScript>()._lockWhileJumper);
+		Floor();
+		Player.rigidbody.velocity = Vector3.zero;
+		Host.Frame();
+		Assert.False(Player.GetComponent<CharacterMotorPhysicsScript>()._lockWhileJumper);
 	}
 
 	[Fact]

@@ -127,8 +127,6 @@ namespace UnityEngine
 
 		public bool IsPlaying(string name) { return this[name] != null && this[name].playing; }
 
-		public bool isPlaying { get { return _states.Any(s => s.playing); } }
-
 		public int GetClipCount() { return _states.Count; }
 
 		public IEnumerator GetEnumerator() { return _states.ToList().GetEnumerator(); }

@@ -186,8 +186,6 @@ namespace UnityEngine
 			return TRS(Vector3.zero, Quaternion.identity, inverseScale) * TRS(Vector3.zero, Quaternion.Inverse(q), Vector3.one) * TRS(-t, Quaternion.identity, Vector3.one);
 		}
 
-		internal static Matrix4x4 identity { get { return TRS(Vector3.zero, Quaternion.identity, Vector3.one); } }
-
 		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
 		{
 			float[] r = new float[16];

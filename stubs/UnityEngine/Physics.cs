@@ -13,7 +13,6 @@ namespace UnityEngine
 	{
 		public Vector3 velocity { get; set; }
 		public Vector3 angularVelocity { get; set; }
-		public float mass { get; set; } = 1;
 		public bool useGravity { get; set; } = true;
 		public bool isKinematic { get; set; }
 		public bool freezeRotation { get; set; }
@@ -21,9 +20,9 @@ namespace UnityEngine
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
 		{
 			switch (mode) {
-				case ForceMode.Force: velocity += force * (Time.deltaTime / mass); break;
+				// Every body weighs 1.
+				case ForceMode.Force:
 				case ForceMode.Acceleration: velocity += force * Time.deltaTime; break;
-				case ForceMode.Impulse: velocity += force / mass; break;
 				default: velocity += force; break;
 			}
 		}
