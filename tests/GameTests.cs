@@ -37,6 +37,13 @@ public class GameTests
 		Host.Frame();
 	}
 
+	static void OpenSettings()
+	{
+		Load("MainMenu");
+		Program.Click(Go("Settings"));
+		Host.Run(1);
+	}
+
 	static void Tap(KeyCode key)
 	{
 		Host.Press(key);
@@ -60,6 +67,16 @@ public class GameTests
 		Player.transform.position = target + new Vector3(0, -0.5f, -5);
 		Player.rigidbody.velocity = Vector3.zero;
 		Host.Frame();
+	}
+
+	/// <summary>The player 8 in front of the turret, for a frame.</summary>
+	static TurretScript TurretSeesThePlayer()
+	{
+		Load("scene-commun");
+		TurretScript turret = Get<TurretScript>("Turret");
+		Player.transform.position = turret.transform.position + new Vector3(0, 0, -8);
+		Host.Frame();
+		return turret;
 	}
 
 	static void Drag(GameObject slider, float fromX, float toX)
@@ -104,12 +121,7 @@ public class GameTests
 		Host.Frame();
 		Assert.Equal("CreditsOver", Get<Renderer>("Credits").material.name);
 		Assert.True(Get<AudioSource>("Credits").isPlaying);
-		Host.Press(KeyCode.Mouse0);
-		Host.Frame();
-		Host.Release(KeyCode.Mouse0);
-		Host.Frame();
-		Host.mousePosition = Vector3.zero;
-		Host.Frame();
+		Program.Click(Go("Credits"));
 		Assert.Equal("Credits", Get<Renderer>("Credits").material.name);
 		Assert.Equal(-1, main.animation["MainMenu"].speed);
 		Assert.True(main.animation.IsPlaying("MainMenu"));
@@ -170,9 +182,7 @@ public class GameTests
 	[Fact]
 	public void SettingsChangeQualitySlidersAndInversion()
 	{
-		Load("MainMenu");
-		Program.Click(Go("Settings"));
-		Host.Run(1);
+		OpenSettings();
 		Behaviour flare = Camera.main.GetComponent<FlareLayer>();
 		Assert.Equal("Good", Get<TextMesh>("QualityText").text);
 		Program.Click(Go("QualityDown"));
@@ -202,9 +212,7 @@ public class GameTests
 	[Fact]
 	public void QualityAndSlidersStopAtEitherEnd()
 	{
-		Load("MainMenu");
-		Program.Click(Go("Settings"));
-		Host.Run(1);
+		OpenSettings();
 		for (int i = 0; i < 4; i++) {
 			Program.Click(Go("QualityUp"));
 		}
@@ -219,18 +227,11 @@ public class GameTests
 		Assert.Equal(2, Go("Volume").transform.Find("Knob").localPosition.x, 2);
 	}
 
-	static void ClickKeyEntry(string action)
-	{
-		Program.Click(Go("Key" + action));
-	}
-
 	[Fact]
 	public void KeyEntryBindsTheNextKeyAndKeepsIt()
 	{
-		Load("MainMenu");
-		Program.Click(Go("Settings"));
-		Host.Run(1);
-		ClickKeyEntry("Up");
+		OpenSettings();
+		Program.Click(Go("KeyUp"));
 		Tap(KeyCode.UpArrow);
 		Assert.Equal(KeyCode.UpArrow, InputManager.Instance.ButtonsMap["Up"]);
 		Assert.Equal("UpArrow", Get<TextMesh>("KeyUp").text);
@@ -242,14 +243,12 @@ public class GameTests
 	[Fact]
 	public void KeyEntryTakesMouseButtonsAndShift()
 	{
-		Load("MainMenu");
-		Program.Click(Go("Settings"));
-		Host.Run(1);
-		ClickKeyEntry("Fire");
+		OpenSettings();
+		Program.Click(Go("KeyFire"));
 		Tap(KeyCode.Mouse1);
 		Assert.Equal(KeyCode.Mouse1, new InputManager().ButtonsMap["Fire"]);
 		Assert.Equal("Mouse1", Get<TextMesh>("KeyFire").text);
-		ClickKeyEntry("Jump");
+		Program.Click(Go("KeyJump"));
 		Tap(KeyCode.LeftShift);
 		Assert.Equal(KeyCode.LeftShift, new InputManager().ButtonsMap["Jump"]);
 	}
@@ -386,10 +385,7 @@ public class GameTests
 	[Fact]
 	public void TurretOpensFiresAndItsBulletBurstsOnThePlayer()
 	{
-		Load("scene-commun");
-		TurretScript turret = Get<TurretScript>("Turret");
-		Player.transform.position = turret.transform.position + new Vector3(0, 0, -8);
-		Host.Frame();
+		TurretScript turret = TurretSeesThePlayer();
 		Assert.Equal(EnemyScript.BehaviourEnum.Active, turret.CurrentBehaviour);
 		Assert.True(Go("TurretBase").animation.IsPlaying("open tourelle"));
 		Assert.True(Program.RunUntil(() => Go("Bullet(Clone)") != null, 1.1f));
@@ -403,10 +399,7 @@ public class GameTests
 	[Fact]
 	public void TurretOutOfSightGoesIdleAndAWallHidesThePlayer()
 	{
-		Load("scene-commun");
-		TurretScript turret = Get<TurretScript>("Turret");
-		Player.transform.position = turret.transform.position + new Vector3(0, 0, -8);
-		Host.Frame();
+		TurretScript turret = TurretSeesThePlayer();
 		Player.transform.position += new Vector3(0, 0, -20);
 		Host.Run(1.9f);
 		Assert.Equal(EnemyScript.BehaviourEnum.Active, turret.CurrentBehaviour);
