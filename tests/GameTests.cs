@@ -588,7 +588,9 @@ public class GameTests
 		Assert.Equal(Color.white.b, Host.Drawn.Single(d => d.texture == cinematic._fadeTexture).color.b);
 		Host.Run(0.5f);
 		Assert.DoesNotContain(Host.Drawn, d => d.texture == cinematic._fadeTexture);
-		Host.Run(1.5f);
+		Host.Run(0.5f);
+		Assert.Equal(1, Host.Drawn.Single(d => d.texture == cinematic._fadeTexture).color.r);
+		Host.Run(1);
 		Assert.Equal(0, Host.Drawn.Single(d => d.texture == cinematic._fadeTexture).color.r);
 		Assert.False(MusicManagerScript.Instance.audio.mute);
 	}
@@ -616,7 +618,9 @@ public class GameTests
 	public void PlatformAndViewHelpers()
 	{
 		Load("scene-commun");
+		new GameObject("Desktop only").AddComponent<DestroyInWebPlayer>();
 		Host.Frame();
+		Assert.NotNull(Go("Desktop only"));
 		Assert.Null(Go("WebPlayerHint"));
 		Assert.True(Screen.lockCursor);
 		Screen.lockCursor = false;
