@@ -15,14 +15,23 @@ public class GameTests
 	static T Get<T>(string name) where T : Component { return Go(name).GetComponent<T>(); }
 	static GameObject Player { get { return Go("Player"); } }
 
-	/// <summary>A fresh host and game singletons, then the scene loaded and started.</summary>
-	static void Load(string scene)
+	/// <summary>A fresh host and game singletons, with what was saved before.</summary>
+	static void Fresh(System.Action saved = null)
 	{
 		Host.Reset();
 		foreach (System.Type type in new[] { typeof(InputManager), typeof(SettingsManager) }) {
 			type.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 		Random.seed = 1;
+		if (saved != null) {
+			saved();
+		}
+	}
+
+	/// <summary>The scene loaded and started.</summary>
+	static void Load(string scene, System.Action saved = null)
+	{
+		Fresh(saved);
 		Host.LoadScene = Scenes.Build;
 		Application.LoadLevel(scene);
 		Host.Frame();
@@ -106,7 +115,7 @@ public class GameTests
 	[Fact]
 	public void StartGoesFromTheMenuToTheEndText()
 	{
-		Host.Reset();
+		Fresh();
 		Program.Main();
 		Assert.Equal("EndScene", Application.loadedLevelName);
 		Assert.StartsWith("This time the Cycle lasted 0 minutes", Get<TextMesh>("FinalText").text);
@@ -304,14 +313,11 @@ public class GameTests
 	[Fact]
 	public void LookUsesTheSavedSensitivityInversionAndPitchClamp()
 	{
-		Host.Reset();
-		PlayerPrefs.SetFloat("MouseSensitivityX", 5);
-		PlayerPrefs.SetFloat("MouseSensitivityY", 5);
-		PlayerPrefs.SetInt("InvertYAxis", 1);
-		typeof(SettingsManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		Host.LoadScene = Scenes.Build;
-		Application.LoadLevel("scene-commun");
-		Host.Run(0.04f);
+		Load("scene-commun", () => {
+			PlayerPrefs.SetFloat("MouseSensitivityX", 5);
+			PlayerPrefs.SetFloat("MouseSensitivityY", 5);
+			PlayerPrefs.SetInt("InvertYAxis", 1);
+		});
 		Host.SetAxis("Mouse X", 1);
 		Host.SetAxis("Mouse Y", 1);
 		Host.Frame();
@@ -538,9 +544,7 @@ public class GameTests
 	[Fact]
 	public void FinalTextSplitsTheTimeIntoMinutesAndSeconds()
 	{
-		Load("EndScene");
-		EndTriggerScript._finalTime = 135.5f;
-		Load("EndScene");
+		Load("EndScene", () => EndTriggerScript._finalTime = 135.5f);
 		Assert.Contains("2 minutes and \n15.5 seconds", Get<TextMesh>("FinalText").text);
 	}
 
@@ -651,7 +655,7 @@ public class GameTests
 	[Fact]
 	public void SightTestLogsAsTheTargetEntersAndLeavesItsCone()
 	{
-		Host.Reset();
+		Fresh();
 		GameObject target = new GameObject("Target");
 		target.AddComponent<BoxCollider>();
 		target.transform.position = new Vector3(1, 0, 5);
