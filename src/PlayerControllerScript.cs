@@ -12,7 +12,6 @@ public class PlayerControllerScript : MonoBehaviour
 	private WeaponScript _weapon;
 	private CharacterMotorPhysicsScript _motor;
 	private DieSfxScript _dying;
-	private bool _frozen;
 
 	void Awake()
 	{
@@ -27,7 +26,8 @@ public class PlayerControllerScript : MonoBehaviour
 
 	void Update()
 	{
-		if (_frozen) {
+		// A frozen player's motor is off, and so are its controls.
+		if (!_motor.enabled) {
 			return;
 		}
 		if (InputManager.Instance.GetButtonDown("Fire")) {
@@ -56,7 +56,6 @@ public class PlayerControllerScript : MonoBehaviour
 
 	private void Freeze(bool state)
 	{
-		_frozen = state;
 		_motor.enabled = !state;
 		rigidbody.velocity = Vector3.zero;
 	}

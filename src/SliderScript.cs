@@ -15,12 +15,14 @@ public class SliderScript : MonoBehaviour
 	public Transform _knob;
 
 	private ClickableScript _clickable;
+	private BoxCollider _box;
 	private bool _dragging;
 
 	private void Awake()
 	{
 		ValueChanged += (x) => {};
 		_clickable = GetComponent<ClickableScript>();
+		_box = GetComponent<BoxCollider>();
 	}
 
 	void Start()
@@ -36,7 +38,7 @@ public class SliderScript : MonoBehaviour
 			RaycastHit hit = new RaycastHit();
 			if (collider.Raycast(ray, out hit, 1000.0f)) {
 				float x = transform.worldToLocalMatrix.MultiplyPoint3x4(hit.point).x;
-				SetValue(_minValue + (x - Left()) / Width() * (_maxValue - _minValue));
+				SetValue(_minValue + (x - Left()) / _box.size.x * (_maxValue - _minValue));
 			}
 		}
 	}
@@ -46,7 +48,7 @@ public class SliderScript : MonoBehaviour
 		value = Mathf.Clamp(value, _minValue, _maxValue);
 		if (_knob != null) {
 			Vector3 p = _knob.localPosition;
-			p.x = Left() + (value - _minValue) / (_maxValue - _minValue) * Width();
+			p.x = Left() + (value - _minValue) / (_maxValue - _minValue) * _box.size.x;
 			_knob.localPosition = p;
 		}
 		ValueChanged(value);
@@ -54,12 +56,6 @@ public class SliderScript : MonoBehaviour
 
 	float Left()
 	{
-		BoxCollider box = GetComponent<BoxCollider>();
-		return box.center.x - box.size.x * 0.5f;
-	}
-
-	float Width()
-	{
-		return GetComponent<BoxCollider>().size.x;
+		return _box.center.x - _box.size.x * 0.5f;
 	}
 }

@@ -44,7 +44,7 @@ namespace UnityEngine
 
 		public static Object FindObjectOfType(Type type)
 		{
-			foreach (GameObject go in Host.objects.ToList()) {
+			foreach (GameObject go in Host.objects) {
 				if (go.activeInHierarchy) {
 					if (type == typeof(GameObject)) {
 						return go;
