@@ -552,10 +552,12 @@ public class GameTests
 	public void HudShowsAmmoTimeAndTheCrossHairAtTheCentre()
 	{
 		Load("scene-commun");
-		Host.Run(1.1f);
+		for (int i = 0; i < 12000; i++) {
+			Host.Frame(0.05f);
+		}
 		HUDScript hud = Camera.main.GetComponent<HUDScript>();
 		Assert.Equal("30", Get<TextMesh>("AmmoCount").text);
-		Assert.Equal("00:00:01", Get<TextMesh>("Time").text);
+		Assert.Equal("00:10:00", Get<TextMesh>("Time").text);
 		Host.Drawing cross = Host.Drawn.Single(d => d.texture == hud._crossHair);
 		Assert.Equal(new Rect(512 - 16, 384 - 16, 32, 32), cross.rect);
 	}

@@ -26,6 +26,7 @@ namespace UnityEngine
 		internal static bool inFrame;
 		internal static int frameCount;
 		internal static double now;
+		static double _levelLoaded;
 		internal static string levelToLoad;
 
 		public static bool isWebPlayer;
@@ -81,7 +82,7 @@ namespace UnityEngine
 			now += deltaTime;
 			Time.time = (float)now;
 			Time.deltaTime = deltaTime;
-			Time.timeSinceLevelLoad += deltaTime;
+			Time.timeSinceLevelLoad = (float)(now - _levelLoaded);
 			foreach (GameObject go in Roots()) {
 				AwakeTree(go);
 			}
@@ -123,6 +124,7 @@ namespace UnityEngine
 				}
 				_touching.Clear();
 				Application.loadedLevelName = level;
+				_levelLoaded = now;
 				Time.timeSinceLevelLoad = 0;
 				inFrame = false;
 				if (LoadScene != null) {
@@ -145,7 +147,7 @@ namespace UnityEngine
 			_doomed.Clear();
 			_events.Clear();
 			_touching.Clear();
-			now = 0;
+			now = _levelLoaded = 0;
 			frameCount = 0;
 			levelToLoad = null;
 			Time.time = Time.deltaTime = Time.timeSinceLevelLoad = 0;
