@@ -25,8 +25,6 @@ public static class Scenes
 		music.AddComponent<AudioSource>();
 		MusicManagerScript manager = music.AddComponent<MusicManagerScript>();
 		manager._musics = new[] { Sound("Music0", 20), Sound("Music1", 20), Sound("Music2", 20), Sound("Music3", 20) };
-		// Its Start waits for the source's clip before it picks a track.
-		music.audio.clip = manager._musics[0];
 		manager._minTimeBeforeMusic = 2;
 		manager._maxTimeBeforeMusic = 5;
 		manager._maxTrack = 1;

@@ -27,7 +27,7 @@ public class DetectionTestScript : MonoBehaviour {
 		if (reltarget.z / Mathf.Sqrt (reltarget.x*reltarget.x + reltarget.z*reltarget.z) > Mathf.Cos (Mathf.Deg2Rad*angle)) {
 			Ray myRay = new Ray(transform.position, target.position - transform.position);
 			Debug.DrawRay(transform.position, target.position - transform.position);
-			RaycastHit[] hit = Physics.RaycastAll(myRay, Mathf.Infinity, LayerMask.NameToLayer ("DetectionRay"));
+			RaycastHit[] hit = Physics.RaycastAll(myRay, Mathf.Infinity, 1 << LayerMask.NameToLayer ("DetectionRay"));
 			
 			RaycastHit targetHit = new RaycastHit();
 			RaycastHit nearestHit = new RaycastHit();

@@ -114,10 +114,10 @@ public class MenuScript : MonoBehaviour
         yield return new WaitForSeconds(MainGroup.animation.clip.length);
         MainGroup.animation[MainGroup.animation.clip.name].time = 0;
         MainGroup.animation[MainGroup.animation.clip.name].speed = 1;
-        // Played before activation; the group is activated just after.
-        SettingsGroup.animation.Play();
         MainGroup.SetActiveRecursively(false);
         SettingsGroup.SetActiveRecursively(true);
+        // Played after activation, since an inactive object's animation does not play.
+        SettingsGroup.animation.Play();
     }
 
     IEnumerator WaitBackSettings()
@@ -134,9 +134,9 @@ public class MenuScript : MonoBehaviour
         yield return new WaitForSeconds(MainGroup.animation.clip.length);
         MainGroup.animation[MainGroup.animation.clip.name].time = 0;
         MainGroup.animation[MainGroup.animation.clip.name].speed = 1;
-        CreditsGroup.animation.Play();
         MainGroup.SetActiveRecursively(false);
         CreditsGroup.SetActiveRecursively(true);
+        CreditsGroup.animation.Play();
     }
 
     IEnumerator WaitAndBackToMain()

@@ -20,9 +20,9 @@ public class MusicManagerScript : MonoBehaviour
 
 	void Awake()
 	{
-		// Finds the first manager, which may not be this one. A duplicate loaded with a later
-		// scene destroys itself, so the music keeps playing across scenes.
-		MusicManagerScript manager = (MusicManagerScript)FindObjectOfType(typeof(MusicManagerScript));
+		// The manager kept from an earlier scene, if any. A duplicate loaded with a later scene
+		// destroys itself, so the music keeps playing across scenes.
+		MusicManagerScript manager = _instance;
 		if (manager != null && manager != this)
 		{
 			Destroy(this.gameObject);
@@ -36,13 +36,12 @@ public class MusicManagerScript : MonoBehaviour
 	
 	void Start () 
 	{
-        StartCoroutine("PlayMusic");
-
         // The Random.Range int form excludes the upper bound, hence +1. Example: tracks 2..4 give
         // 2, 3 or 4. _maxTrack must be below _musics.Length.
         audio.clip = _musics[Random.Range(_minTrack, _maxTrack + 1)];
         audio.Play();
-        
+        // Started once the clip is set, since its first wait reads the clip's length.
+        StartCoroutine("PlayMusic");
 	}
 
     IEnumerator PlayMusic()
@@ -78,9 +77,8 @@ public class MusicManagerScript : MonoBehaviour
         _minTimeBeforeMusic = minTime;
         _maxTimeBeforeMusic = maxTime;
 
-        // Loops when there is a single track or no pause range, since a pause and a random pick
-        // would change nothing.
-        audio.loop = (_minTrack == _maxTrack) || (_minTimeBeforeMusic == _maxTimeBeforeMusic) || _maxTimeBeforeMusic == 0;
+        // Loops when there is a single track or no pause between tracks.
+        audio.loop = (_minTrack == _maxTrack) || _maxTimeBeforeMusic == 0;
 
         // Restarted so the wait matches the new clip and does not switch in the middle of the
         // track.

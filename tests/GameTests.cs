@@ -146,6 +146,16 @@ public class GameTests
 		Host.Run(1);
 		Assert.True(main.activeInHierarchy);
 		Assert.Null(Go("SettingsGroup"));
+		// Shown a second time, each group plays its clip again.
+		MenuScript menu = Get<MenuScript>("Menu");
+		foreach (GameObject group in new[] { menu.CreditsGroup, menu.SettingsGroup }) {
+			Program.Click(Go(group == menu.CreditsGroup ? "Credits" : "Settings"));
+			Assert.True(Program.RunUntil(() => group.activeInHierarchy, 2));
+			Assert.True(group.animation.IsPlaying(group.animation.clip.name));
+			Host.Run(1);
+			Program.Click(Go(group == menu.CreditsGroup ? "Back" : "SettingsBack"));
+			Host.Run(1);
+		}
 		Program.Click(Go("Exit"));
 		Host.Run(1);
 		Assert.Contains("Application.Quit()", Host.Log);
@@ -660,6 +670,7 @@ public class GameTests
 		Fresh();
 		GameObject target = new GameObject("Target");
 		target.AddComponent<BoxCollider>();
+		target.layer = LayerMask.NameToLayer("DetectionRay");
 		target.transform.position = new Vector3(1, 0, 5);
 		DetectionTestScript watcher = new GameObject("Watcher").AddComponent<DetectionTestScript>();
 		watcher.target = target.transform;

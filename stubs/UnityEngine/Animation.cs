@@ -102,11 +102,11 @@ namespace UnityEngine
 			return Play(_states.First(s => s.clip == clip).name);
 		}
 
-		/// <summary>Plays from the state's time, stopping the others.</summary>
+		/// <summary>Plays from the state's time, stopping the others; nothing on an inactive object.</summary>
 		public bool Play(string animation)
 		{
 			AnimationState state = this[animation];
-			if (state == null) {
+			if (state == null || !gameObject.activeInHierarchy) {
 				return false;
 			}
 			foreach (AnimationState other in _states.Where(s => s != state && s.playing)) {

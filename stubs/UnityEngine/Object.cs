@@ -194,13 +194,16 @@ namespace UnityEngine
 			Host.AwakeTree(this);
 		}
 
-		/// <summary>Deactivating stops the coroutines.</summary>
+		/// <summary>Deactivating stops the coroutines and the animations.</summary>
 		void SetActive(bool state)
 		{
 			activeSelf = state;
 			if (!state) {
 				foreach (MonoBehaviour mb in components.OfType<MonoBehaviour>()) {
 					mb.routines.Clear();
+				}
+				foreach (Animation a in components.OfType<Animation>()) {
+					a.Stop();
 				}
 			}
 			foreach (Transform child in transform.children) {

@@ -134,9 +134,10 @@ namespace UnityEngine
 
 	public static class LayerMask
 	{
+		/// <summary>The built-in layers, and the project's own user layer 8, "DetectionRay".</summary>
 		public static int NameToLayer(string layerName)
 		{
-			return layerName == "Default" ? 0 : layerName == "Ignore Raycast" ? 2 : -1;
+			return layerName == "Default" ? 0 : layerName == "Ignore Raycast" ? 2 : layerName == "DetectionRay" ? 8 : -1;
 		}
 	}
 }
