@@ -63,9 +63,9 @@ public class ClickableScript : MonoBehaviour
     void Update()
     {
 
-        // Entry is tested only while no clickable owns the mouse, so overlapping colliders cannot
-        // both be hovered.
-        if (_currentClickable == null && collider != null)
+        // Entry is tested only while no clickable owns the mouse, or this one owns it with the
+        // pointer outside, so overlapping colliders cannot both be hovered.
+        if ((_currentClickable == null || (_currentClickable == this && !_over)) && collider != null)
         {
 
             Ray ray = _guiCamera.ScreenPointToRay(Input.mousePosition);

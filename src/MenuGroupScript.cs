@@ -55,6 +55,8 @@ public class MenuGroupScript : MonoBehaviour
                 animation[animation.clip.name].time = 0;
                 animation[animation.clip.name].speed = 1;
                 animation.Play();
+                // A close still pending would hide the group again.
+                StopCoroutine("WaitForClosed");
                 StartCoroutine("WaitForOpened");
             }            
         }

@@ -30,6 +30,7 @@ public class MouseLook : MonoBehaviour {
 	public float maximumY = 60F;
 	
 	float rotationY = 0F;
+	System.Action _settingsChanged;
 	
 	void Update ()
 	{
@@ -73,7 +74,7 @@ public class MouseLook : MonoBehaviour {
         sensitivityY = SettingsManager.Instance.MouseSensitivity.y;
         InvertYAxis = SettingsManager.Instance.InvertYAxis;
 
-        SettingsManager.Instance.SettingsChanged += 
+        SettingsManager.Instance.SettingsChanged += _settingsChanged =
             () => 
                     {
                         sensitivityX = SettingsManager.Instance.MouseSensitivity.x;
@@ -81,5 +82,11 @@ public class MouseLook : MonoBehaviour {
                         InvertYAxis = SettingsManager.Instance.InvertYAxis;                       
                     };
 
+	}
+
+	// The settings manager outlives the scene, so the handler is taken off it.
+	void OnDestroy ()
+	{
+		SettingsManager.Instance.SettingsChanged -= _settingsChanged;
 	}
 }
