@@ -113,6 +113,19 @@ public class ClickableScript : MonoBehaviour
         }
     }
 
+    // A clickable hidden while it owns the mouse lets it go, else no other one could be entered.
+    void OnDisable()
+    {
+
+        if (_currentClickable == this)
+        {
+
+            _mouseDown = false;
+
+            OnExit();
+        }
+    }
+
     public virtual void OnEnter()
     {
 

@@ -153,7 +153,9 @@ public class GameTests
 			Assert.True(Program.RunUntil(() => group.activeInHierarchy, 2));
 			Assert.True(group.animation.IsPlaying(group.animation.clip.name));
 			Host.Run(1);
-			Program.Click(Go(group == menu.CreditsGroup ? "Back" : "SettingsBack"));
+			// Clicked with the pointer left on it, the back button lets the main menu take clicks.
+			Program.MouseAt(Go(group == menu.CreditsGroup ? "Back" : "SettingsBack").transform.position);
+			Tap(KeyCode.Mouse0);
 			Host.Run(1);
 		}
 		Program.Click(Go("Exit"));

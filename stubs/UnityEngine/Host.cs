@@ -249,7 +249,7 @@ namespace UnityEngine
 			return _methods[key];
 		}
 
-		static void Call(MonoBehaviour mb, string message, object argument)
+		internal static void Call(MonoBehaviour mb, string message, object argument)
 		{
 			MethodInfo m = FindMethod(mb.GetType(), message);
 			if (m == null) {

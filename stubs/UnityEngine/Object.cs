@@ -187,9 +187,14 @@ namespace UnityEngine
 			get { return activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
 
-		/// <summary>Sets this object and all its children active or inactive.</summary>
+		/// <summary>Sets this object and all its children active or inactive; deactivating calls OnDisable.</summary>
 		public void SetActiveRecursively(bool state)
 		{
+			if (!state) {
+				foreach (MonoBehaviour mb in GetComponentsInChildren<MonoBehaviour>().Where(mb => mb.enabled && mb.awoken && mb.gameObject.activeInHierarchy)) {
+					Host.Call(mb, "OnDisable", null);
+				}
+			}
 			SetActive(state);
 			Host.AwakeTree(this);
 		}
