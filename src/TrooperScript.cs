@@ -8,7 +8,7 @@ public class TrooperScript : EnemyScript
 {
 	private Vector3 _initialPosition;
 	private Vector3 _idleTarget;
-    private float _lastTarget;  // time
+    private float _lastTargetTime;
 
     public GameObject _robotToAnimate;
     private bool _open;
@@ -171,7 +171,7 @@ public class TrooperScript : EnemyScript
     public override void IdleUpdate()
     {
         // Retargets within about 0.71 units (0.5 squared) or after 10 s on one target.
-        if ((transform.position - _idleTarget).sqrMagnitude < 0.5f || _lastTarget + 10.0f < Time.time)
+        if ((transform.position - _idleTarget).sqrMagnitude < 0.5f || _lastTargetTime + 10.0f < Time.time)
         {
             GiveMeNewTarget();
         }
@@ -205,7 +205,7 @@ public class TrooperScript : EnemyScript
 		_idleTarget = _initialPosition + randomCenter * Random.value * 60.0f;
 		_idleTarget.y = _initialPosition.y;
 
-        _lastTarget = Time.time;
+        _lastTargetTime = Time.time;
 	}
 
 	void TryToAccess(Vector3 target)
