@@ -20,10 +20,9 @@ public class MusicManagerScript : MonoBehaviour
 
 	void Awake()
 	{
-		// The manager kept from an earlier scene, if any. A duplicate loaded with a later scene
-		// destroys itself, so the music keeps playing across scenes.
-		MusicManagerScript manager = _instance;
-		if (manager != null && manager != this)
+		// _instance is the manager kept from an earlier scene, if any. A duplicate loaded with a
+		// later scene destroys itself, so the music keeps playing across scenes.
+		if (_instance != null && _instance != this)
 		{
 			Destroy(this.gameObject);
 		}
