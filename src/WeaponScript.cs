@@ -26,11 +26,11 @@ public class WeaponScript : MonoBehaviour
 	
 	//! les munitions
 	private int _ammos = 0;
-	//! максимум патронов	
+	//! le maximum de munitions
 	public int _maxAmmos = 30;
 	
 	
-	//! Annotation Property de _ammos
+	//! Propriété de _ammos
 	public int Ammos
 	{
 		get { return _ammos; }
@@ -56,9 +56,8 @@ public class WeaponScript : MonoBehaviour
 		//Affichage du fxFire
 			if(_fxFire != null)
 			{
-				Vector3 l_spawn = Vector3.zero;
 				//Recupere la position du spawn de fx fire
-				l_spawn = _weapon.transform.worldToLocalMatrix.MultiplyPoint3x4(_weapon.collider.bounds.center);
+				Vector3 l_spawn = _weapon.transform.worldToLocalMatrix.MultiplyPoint3x4(_weapon.collider.bounds.center);
 				Debug.Log("Center :" + l_spawn.x + "," + l_spawn.y  + "," + l_spawn.z);//position de départ par rapport à l'arme
 				// The x and y come from the collider centre in weapon space, and z is half the
 				// collider's world-space depth, e.g. a depth of 0.8 gives 0.4.
