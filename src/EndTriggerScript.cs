@@ -12,7 +12,7 @@ public class EndTriggerScript : MonoBehaviour
 	/// </summary>
 	void OnTriggerEnter(Collider col)
 	{
-		col.transform.localPosition = new Vector3 (0, 0, 0);
+		col.transform.localPosition = Vector3.zero;
 		// Euler(Vector3.forward) is Euler(0,0,1), a one-degree roll about z.
 		col.transform.localRotation = Quaternion.Euler (Vector3.forward);
 		_animEnd.Play();
